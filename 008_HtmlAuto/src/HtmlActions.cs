@@ -1,0 +1,168 @@
+namespace HtmlAuto
+{
+    using System;
+    using System.Collections.Generic;
+    using System.IO;
+
+    /// <summary>
+    /// The html actions.
+    /// </summary>
+    public class HtmlActions
+    {
+        /// <summary>
+        /// The create html.
+        /// </summary>
+        /// <param name="path">
+        /// The path.
+        /// </param>
+        public static void CreateHtml(string path)
+        {
+            using (FileStream fileStream = new FileStream(path, FileMode.Create))
+            {
+                using (StreamWriter htmlColor = new StreamWriter(fileStream, System.Text.Encoding.UTF8))
+                {
+                    htmlColor.WriteLine("<!DOCTYPE html>");
+                    htmlColor.WriteLine("<html>");
+                    htmlColor.WriteLine("  <head>");
+                    htmlColor.WriteLine("    <title> AUTOMATION FRAMEWORK - TEST RESULTS </title>");
+                    htmlColor.WriteLine("  </head>");
+                    htmlColor.WriteLine("  <body>");
+                    htmlColor.WriteLine("    <h1 style=\"background-color:DodgerBlue;color:white;\"> AUTOMATION FRAMEWORK - TEST RESULTS</h1>");
+                    htmlColor.WriteLine("  </body>");
+                    htmlColor.WriteLine("</html>");
+                }
+            }
+        }
+
+        /// <summary>
+        /// The append html.
+        /// </summary>
+        /// <param name="path">
+        /// The path.
+        /// </param>
+        /// <param name="text">
+        /// The text.
+        /// </param>
+        /// <param name="type">
+        /// The type.
+        /// </param>
+        /// <param name="pathImage">
+        /// The path Image.
+        /// </param>
+        public static void AppendHtml(string path, string text = "", int type = 0, string pathImage = "")
+        {
+            // Zero-based index of the first line containing "</body>". New entries are inserted at
+            // this index, so they land just before the closing body tag. For a page from
+            // CreateHtml that index is 7, and after one append it is 8.
+            int last_line_body = GetEndBodyLine(path);
+            List<string> htmlList = new List<string>();
+            // A zero index covers three cases: the file is unreadable, it has no "</body>", or the
+            // tag is on its first line. In each case htmlList stays empty and the file is
+            // rewritten with no lines.
+            if (last_line_body != 0)
+            {
+                System.Collections.Generic.IEnumerable<string> fileAll = System.IO.File.ReadLines(path);
+                foreach (string item in fileAll)
+                {
+                    htmlList.Add(item);
+                }
+
+                // Type picks the style: 0 bold, 1 red error, 2 green success, 3 image with
+                // caption, 4 line break, 5 orange section heading. Any other value gives a plain
+                // paragraph.
+                switch (type)
+                {
+                    case 0:
+                        htmlList.Insert(last_line_body, "    <p><b> " + text + " </b></p>");
+                        break;
+                    case 1:
+                        htmlList.Insert(last_line_body, "    <p style=\"background-color:red;color:white;\"><b> " + text + " </b></p>");
+                        break;
+                    case 2:
+                        htmlList.Insert(last_line_body, "    <p style=\"color:Green;\"><b> " + text + " </b></p>");
+                        break;
+                    case 3:
+                        // Both lines are inserted at the same index, so the image inserted next
+                        // goes above this caption.
+                        htmlList.Insert(last_line_body, "    <p> Error image: " + text + " </p>");
+                        // Text is written unquoted as the alt value and is not escaped, here or in
+                        // any other case.
+                        htmlList.Insert(last_line_body, "    <img src=\"" + pathImage + "\"alt=" + text + " width=\"" + 600 + "\" height=\"" + 400 + "\">");
+                        break;
+                    case 4:
+                        htmlList.Insert(last_line_body, "    <p><br>   </br></p>");
+                        break;
+                    case 5:
+                        htmlList.Insert(last_line_body, "    <h2 style=\"background-color:Orange;color:white;\"> " + text + " </h2>");
+                        break;
+                    default:
+                        htmlList.Insert(last_line_body, "    <p> " + text + " </p>");
+                        break;
+                }
+            }
+
+            CreateHtmlAppend(path, htmlList);
+        }
+
+        /// <summary>
+        /// The get end body line.
+        /// </summary>
+        /// <param name="path">
+        /// The path.
+        /// </param>
+        /// <returns>
+        /// The <see cref="int"/>.
+        /// </returns>
+        private static int GetEndBodyLine(string path)
+        {
+            // Any read failure yields 0, so AppendHtml takes its zero-index path instead of
+            // throwing.
+            try
+            {
+                int count = 0;
+
+                System.Collections.Generic.IEnumerable<string> fileAll = System.IO.File.ReadLines(path);
+                foreach (string line in fileAll)
+                {
+                    if (line.Contains("</body>"))
+                    {
+                        return count;
+                    }
+
+                    count++;
+                }
+            }
+            catch (Exception)
+            {
+                return 0;
+            }
+
+            // Reached when no line contains "</body>".
+            return 0;
+        }
+
+        /// <summary>
+        /// The create html append.
+        /// </summary>
+        /// <param name="path">
+        /// The path.
+        /// </param>
+        /// <param name="htmlList">
+        /// The html list.
+        /// </param>
+        private static void CreateHtmlAppend(string path, List<string> htmlList)
+        {
+            // FileMode.Create truncates an existing file, so htmlList must hold the whole page.
+            using (FileStream fileStream = new FileStream(path, FileMode.Create))
+            {
+                using (StreamWriter htmlColor = new StreamWriter(fileStream, System.Text.Encoding.UTF8))
+                {
+                    foreach (string row in htmlList)
+                    {
+                        htmlColor.WriteLine(row);
+                    }
+                }
+            }
+        }
+    }
+}
