@@ -26,11 +26,15 @@ namespace AutomationFramework.Tests
         }
 
         [Fact]
-        public void CommandOutputGoesToTheLogAndTheReport()
+        public void ProgramOutputGoesToTheLogAndTheReport()
         {
-            Assert.True(CmdActions.RunACmdCommandReadOutput(new List<object> { Dir, "echo first output" }));
-            Assert.Contains("CMD OUTPUT: first output", Log);
-            Assert.Contains("CMD OUTPUT: first output", Report);
+            var script = Path.Combine(Dir, "where.sh");
+            File.WriteAllText(script, "#!/bin/sh\necho ran in $(pwd)\n");
+            Process.Start("chmod", "+x " + script).WaitForExit();
+
+            Assert.True(CmdActions.RunACmdCommandReadOutput(new List<object> { script, "where.sh" }));
+            Assert.Contains("CMD OUTPUT: ran in " + Dir, Log);
+            Assert.Contains("CMD OUTPUT: ran in " + Dir, Report);
         }
 
         [Fact]
@@ -46,6 +50,11 @@ namespace AutomationFramework.Tests
         {
             CmdActions.RunACmdCommandWithTimeOut("echo second output", 5);
             Assert.Contains("second output", Log);
+
+            var watch = Stopwatch.StartNew();
+            CmdActions.RunACmdCommandWithTimeOut("sleep 4; echo late output", 1);
+            Assert.True(watch.Elapsed.TotalSeconds < 3);
+            Assert.DoesNotContain("late output", Log);
         }
     }
 }

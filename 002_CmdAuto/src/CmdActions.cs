@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using FileAuto;
 using System.IO;
+using System.Threading.Tasks;
 
 namespace CmdAuto
 {
@@ -32,6 +33,7 @@ namespace CmdAuto
                 }
                 p.StandardInput.WriteLine("cd " + directoryN);
                 p.StandardInput.WriteLine(filename);
+                p.StandardInput.Close();
 
             }
             catch (Exception ex)
@@ -52,13 +54,15 @@ namespace CmdAuto
                 cmd.StartInfo.UseShellExecute = false;
                 cmd.StartInfo.RedirectStandardOutput = true;
                 cmd.StartInfo.FileName = "cmd.exe";
-                cmd.StartInfo.Arguments = @"/c cd\&" + justName;
+                cmd.StartInfo.WorkingDirectory = Path.GetDirectoryName(fullPath);
+                cmd.StartInfo.Arguments = @"/c " + justName;
 
                 cmd.Start();
                 string data = cmd.StandardOutput.ReadToEnd();
                 FileActions.WriteInAFile("CMD OUTPUT: " + data, "", true,true,false);
                 FileActions.WriteInRtfText(FileActions.RtBox, "CMD OUTPUT: " + data, "black", "Arial", 8);
                 cmd.WaitForExit();
+                cmd.Close();
             }
             catch (Exception ex)
             {
@@ -80,6 +84,7 @@ namespace CmdAuto
                 cmd.Start();
                 cmd.StandardOutput.ReadToEnd();
                 cmd.WaitForExit();
+                cmd.Close();
                
             }
             catch (Exception ex)
@@ -111,10 +116,16 @@ namespace CmdAuto
                 //start your process
                 p.Start();
 
-                //read the output that was returned
-                string output = p.StandardOutput.ReadToEnd();
-
-                FileActions.WriteInAFile(output, "blue", true,true,false);
+                //read the output that was returned, or end the command after time seconds
+                Task<string> output = p.StandardOutput.ReadToEndAsync();
+                if (!p.WaitForExit(time * 1000))
+                {
+                    p.Kill();
+                }
+                else
+                {
+                    FileActions.WriteInAFile(output.Result, "blue", true,true,false);
+                }
             }
             catch (Exception ex)
             {
