@@ -67,14 +67,15 @@ namespace AutomationFramework.Tests
         }
 
         [Fact]
-        public void FailuresGiveAnEmptyGridAndNoRowsGiveTheArrayPassedIn()
+        public void FailuresAndNoRowsGiveEmptyGrids()
         {
             Assert.Equal(new string[0, 0], SqlActions.RunASqlQuery(Select, server, "shop", "tester", "wrong", null));
             Assert.Contains("Login failed for user 'tester'.", Log);
             Assert.Equal(new string[0, 0], SqlActions.RunASqlQueryStringBuilder("SELECT * FROM nowhere", server, "shop", "tester", "s3cret", null));
             Assert.Contains("no such table: nowhere", Log);
-            var passed = new string[1, 1];
-            Assert.Same(passed, SqlActions.RunASqlQuery("SELECT * FROM people WHERE id = 3", server, "shop", "tester", "s3cret", passed));
+            var earlier = SqlActions.RunASqlQuery(Select, server, "shop", "tester", "s3cret", null);
+            Assert.Equal(new string[0, 2], SqlActions.RunASqlQuery(Select + " LIMIT 0", server, "shop", "tester", "s3cret", earlier));
+            Assert.Equal(new string[0, 2], SqlActions.RunASqlQueryStringBuilder(Select + " LIMIT 0", server, "shop", "tester", "s3cret", earlier));
         }
     }
 }

@@ -16,10 +16,8 @@ namespace SqlAuto
             try
             {
                 DataTable dt = new DataTable();
-                // Values are concatenated into the connection string, so a server, database, user
-                // or password containing ';' or '=' alters the parsed keywords;
-                // RunASqlQueryStringBuilder avoids this by setting properties.
-                String connectionString = "Server="+server+";Database="+database+";User ID="+sa+";Password="+password+";";
+                // SqlConnectionStringBuilder quotes the values, so a ';' or '=' in them stays a value.
+                String connectionString = new SqlConnectionStringBuilder { DataSource = server, InitialCatalog = database, UserID = sa, Password = password }.ToString();
                 // Mirrors connectionString with the password masked so the log never holds it;
                 // keep both strings in step when adding keywords.
                 String loggedConnectionString = "Server="+server+";Database="+database+";User ID="+sa+";Password=*****;";
@@ -40,6 +38,7 @@ namespace SqlAuto
                 if (dt.Rows.Count == 0)
                 {
                     FileAuto.FileActions.WriteInAFile("Query returned does not have rows", "blue");
+                    sqlResultGlobal = new String[0, dt.Columns.Count];
                 }
                 else
                 {
@@ -86,15 +85,15 @@ namespace SqlAuto
             }
 
          
-            // When the query returns no rows, the caller's sqlResultGlobal comes back unchanged
-            // (possibly null), not an empty grid; only an exception yields new String[0, 0].
+            // When the query returns no rows, the grid has no rows; an exception yields
+            // new String[0, 0].
             return sqlResultGlobal;
         }
 
 
         /// <summary>
-        /// Same behaviour as RunASqlQuery, but the connection string is built by
-        /// SqlConnectionStringBuilder, which quotes special characters in the values.
+        /// Same behaviour as RunASqlQuery, but each value is logged on its own line; both build
+        /// the connection string with SqlConnectionStringBuilder.
         /// </summary>
         public static String[,] RunASqlQueryStringBuilder(String sqlQuery, String server, String database, String sa, String password, String[,] sqlResultGlobal)
         {
@@ -131,6 +130,7 @@ namespace SqlAuto
                 if (dt.Rows.Count == 0)
                 {
                     FileAuto.FileActions.WriteInAFile("Query returned does not have rows", "blue");
+                    sqlResultGlobal = new String[0, dt.Columns.Count];
                 }
                 else
                 {
@@ -171,7 +171,7 @@ namespace SqlAuto
             }
 
 
-            // As above, a query with no rows returns the argument passed in unchanged.
+            // As above, a query with no rows returns a grid with no rows.
             return sqlResultGlobal;
         }
     }
