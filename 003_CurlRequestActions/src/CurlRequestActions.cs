@@ -51,6 +51,8 @@ namespace CurlRequestActions
                         }
                     }
                 }
+                //Closing the body and giving its content type.
+                curlCommand += "}" + Convert.ToChar(34) + " -H " + Convert.ToChar(34) + "Content-Type:application/json" + Convert.ToChar(34);
             }
             return curlCommand;
         }
@@ -64,7 +66,7 @@ namespace CurlRequestActions
             if (numBodyParameters != 0)
             {
                 //Adding header parameters
-                curlCommand = "}" + Convert.ToChar(34) + " -H " + Convert.ToChar(34) + "Content-Type:application/json" + Convert.ToChar(34) + " -H " + Convert.ToChar(34) + headerDict.Keys.ElementAt(0) + ":" + headerDict.Values.ElementAt(0) + Convert.ToChar(34);
+                curlCommand = " -H " + Convert.ToChar(34) + headerDict.Keys.ElementAt(0) + ":" + headerDict.Values.ElementAt(0) + Convert.ToChar(34);
                 if (numBodyParameters > 1)
                 {
                     for (int i = 1; i < numBodyParameters; i++)
