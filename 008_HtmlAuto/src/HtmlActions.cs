@@ -53,13 +53,12 @@ namespace HtmlAuto
         {
             // Zero-based index of the first line containing "</body>". New entries are inserted at
             // this index, so they land just before the closing body tag. For a page from
-            // CreateHtml that index is 7, and after one append it is 8.
+            // CreateHtml that index is 7, and after one append it is 8. With no "</body>" it is the
+            // line count, so the entry goes at the end.
             int last_line_body = GetEndBodyLine(path);
             List<string> htmlList = new List<string>();
-            // A zero index covers three cases: the file is unreadable, it has no "</body>", or the
-            // tag is on its first line. In each case htmlList stays empty and the file is
-            // rewritten with no lines.
-            if (last_line_body != 0)
+            // -1 means the file could not be read: it is then left as it is.
+            if (last_line_body != -1)
             {
                 System.Collections.Generic.IEnumerable<string> fileAll = System.IO.File.ReadLines(path);
                 foreach (string item in fileAll)
@@ -85,9 +84,9 @@ namespace HtmlAuto
                         // Both lines are inserted at the same index, so the image inserted next
                         // goes above this caption.
                         htmlList.Insert(last_line_body, "    <p> Error image: " + text + " </p>");
-                        // Text is written unquoted as the alt value and is not escaped, here or in
-                        // any other case.
-                        htmlList.Insert(last_line_body, "    <img src=\"" + pathImage + "\"alt=" + text + " width=\"" + 600 + "\" height=\"" + 400 + "\">");
+                        // Text is quoted and escaped as the alt value; the other cases write it as
+                        // it is.
+                        htmlList.Insert(last_line_body, "    <img src=\"" + pathImage + "\" alt=\"" + System.Net.WebUtility.HtmlEncode(text) + "\" width=\"" + 600 + "\" height=\"" + 400 + "\">");
                         break;
                     case 4:
                         htmlList.Insert(last_line_body, "    <p><br>   </br></p>");
@@ -99,9 +98,9 @@ namespace HtmlAuto
                         htmlList.Insert(last_line_body, "    <p> " + text + " </p>");
                         break;
                 }
-            }
 
-            CreateHtmlAppend(path, htmlList);
+                CreateHtmlAppend(path, htmlList);
+            }
         }
 
         /// <summary>
@@ -115,12 +114,10 @@ namespace HtmlAuto
         /// </returns>
         private static int GetEndBodyLine(string path)
         {
-            // Any read failure yields 0, so AppendHtml takes its zero-index path instead of
-            // throwing.
+            // Any read failure yields -1, so AppendHtml leaves the file instead of throwing.
+            int count = 0;
             try
             {
-                int count = 0;
-
                 System.Collections.Generic.IEnumerable<string> fileAll = System.IO.File.ReadLines(path);
                 foreach (string line in fileAll)
                 {
@@ -134,11 +131,11 @@ namespace HtmlAuto
             }
             catch (Exception)
             {
-                return 0;
+                return -1;
             }
 
-            // Reached when no line contains "</body>".
-            return 0;
+            // Reached when no line contains "</body>": the index after the last line.
+            return count;
         }
 
         /// <summary>
