@@ -30,9 +30,14 @@ namespace AutomationFramework.Tests
             Assert.Equal("    <p> Error image: shot </p>", lines[11]);
             Assert.Equal("  </body>", lines[12]);
 
+            var notes = Path.Combine(Dir, "notes.html");
+            File.WriteAllText(notes, "<p>kept</p>\n");
+            HtmlActions.AppendHtml(notes, "added");
+            Assert.Equal(new[] { "<p>kept</p>", "    <p><b> added </b></p>" }, File.ReadAllLines(notes));
+
             var missing = Path.Combine(Dir, "missing.html");
             HtmlActions.AppendHtml(missing, "lost");
-            Assert.Equal("", File.ReadAllText(missing));
+            Assert.False(File.Exists(missing));
         }
 
         [Fact]
@@ -56,6 +61,9 @@ namespace AutomationFramework.Tests
             Assert.Equal(
                 @"curl.exe -d ""{\""a\"":\""1\"", \""b\"":\""2\""}"" -H ""Content-Type:application/json"" -H ""h1:v1"" -H ""h2:v2"" -X POST http://localhost/api",
                 CurlRequestActions.CurlRequestActions.CreateCurlCommand(body, headers, "POST", "http://localhost/api"));
+            Assert.Equal(
+                @"curl.exe -d ""{\""a\"":\""1\"", \""b\"":\""2\""}"" -H ""Content-Type:application/json"" -X POST http://localhost/api",
+                CurlRequestActions.CurlRequestActions.CreateCurlCommand(body, new Dictionary<string, string>(), "POST", "http://localhost/api"));
         }
 
         [Fact]
@@ -75,7 +83,7 @@ namespace AutomationFramework.Tests
         public class Cases
         {
             [TestId("TC-1")] public void Login() { }
-            [TestId("TC-2")] public void Logout() { }
+            [TestId("TC-2"), System.ComponentModel.Description("logs out")] public void Logout() { }
             public void Helper() { }
         }
 

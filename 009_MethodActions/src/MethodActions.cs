@@ -38,7 +38,7 @@ namespace MethodActions
 
             foreach (var item in methodsList)
             {
-                foreach (var attribute in item.CustomAttributes)
+                foreach (var attribute in item.CustomAttributes.Where(a => classNameAttribute.IsAssignableFrom(a.AttributeType)))
                 {
                     string id = attribute.ToString();
                     // Keeps the text after the first double quote in the attribute's string form;
