@@ -34,7 +34,7 @@ namespace CurlRequestActions
             if (numBodyParameters != 0)
             {
                 //Adding body parameters
-                curlCommand = "\"{\\\"" + bodyDict.Keys.ElementAt(0) + "\\\":\\\"" + bodyDict.Values.ElementAt(0) + Convert.ToChar(92) + Convert.ToChar(34) + (numBodyParameters > 1 ? ", " + Convert.ToChar(92) + Convert.ToChar(34) : "");
+                curlCommand = "\"{\\\"" + bodyDict.Keys.ElementAt(0) + "\\\":\\\"" + bodyDict.Values.ElementAt(0) + "\\\"" + (numBodyParameters > 1 ? ", \\\"" : "");
                 if (numBodyParameters > 1)
                 {
                     for (int i = 1; i < numBodyParameters; i++)
@@ -42,17 +42,17 @@ namespace CurlRequestActions
                         if (i < numBodyParameters - 1)
                         {
 							//Objects properties are surrounded by quotes.
-                            curlCommand += bodyDict.Keys.ElementAt(i) + "\\\":\\\"" + bodyDict.Values.ElementAt(i) + Convert.ToChar(92) + Convert.ToChar(34) + ", " + Convert.ToChar(92) + Convert.ToChar(34);
+                            curlCommand += bodyDict.Keys.ElementAt(i) + "\\\":\\\"" + bodyDict.Values.ElementAt(i) + "\\\", \\\"";
                         }
                         else
                         {
 							//Objects properties are surrounded by quotes, the last one has no trailing separator.
-                            curlCommand += bodyDict.Keys.ElementAt(i) + "\\\":\\\"" + bodyDict.Values.ElementAt(i) + Convert.ToChar(92) + Convert.ToChar(34);
+                            curlCommand += bodyDict.Keys.ElementAt(i) + "\\\":\\\"" + bodyDict.Values.ElementAt(i) + "\\\"";
                         }
                     }
                 }
                 //Closing the body and giving its content type.
-                curlCommand += "}" + Convert.ToChar(34) + " -H " + Convert.ToChar(34) + "Content-Type:application/json" + Convert.ToChar(34);
+                curlCommand += "}\" -H \"Content-Type:application/json\"";
             }
             return curlCommand;
         }
@@ -62,16 +62,16 @@ namespace CurlRequestActions
         public static string GetHeaderParameters(Dictionary<string, string> headerDict)
         {
             string curlCommand = "";
-            int numBodyParameters = headerDict.Count();
-            if (numBodyParameters != 0)
+            int numHeaderParameters = headerDict.Count();
+            if (numHeaderParameters != 0)
             {
                 //Adding header parameters
-                curlCommand = " -H " + Convert.ToChar(34) + headerDict.Keys.ElementAt(0) + ":" + headerDict.Values.ElementAt(0) + Convert.ToChar(34);
-                if (numBodyParameters > 1)
+                curlCommand = " -H \"" + headerDict.Keys.ElementAt(0) + ":" + headerDict.Values.ElementAt(0) + "\"";
+                if (numHeaderParameters > 1)
                 {
-                    for (int i = 1; i < numBodyParameters; i++)
+                    for (int i = 1; i < numHeaderParameters; i++)
                     {
-                        curlCommand += " -H " + Convert.ToChar(34) + headerDict.Keys.ElementAt(i) + ":" + headerDict.Values.ElementAt(i) + Convert.ToChar(34);
+                        curlCommand += " -H \"" + headerDict.Keys.ElementAt(i) + ":" + headerDict.Values.ElementAt(i) + "\"";
                     }
                 }
             }
