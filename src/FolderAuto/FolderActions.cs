@@ -22,12 +22,12 @@ namespace FolderAuto
                 if (Directory.Exists(path))
                 {
                     Console.WriteLine(DateTime.Now + " That path exists already.");
-                    DirectoryInfo di = Directory.CreateDirectory(path);
+                    Directory.CreateDirectory(path);
                     Console.WriteLine(DateTime.Now + " The directory was created successfully at {0}.", Directory.GetCreationTime(path));
                 }
                 else
                 {
-                    DirectoryInfo di = Directory.CreateDirectory(path);
+                    Directory.CreateDirectory(path);
                     Console.WriteLine(DateTime.Now + " The directory was created successfully at {0}.", Directory.GetCreationTime(path));
                 }
             }
@@ -95,9 +95,9 @@ namespace FolderAuto
                 List<string> directories = directory.EnumerateDirectories().OrderBy(d => d.CreationTime).Select(d => d.FullName).Reverse().ToList();
 
                 FileActions.WriteInAFile("The number of the result folders in " + directoryName + " is " + directories.Count, "blue", true, true, false);
-                foreach (string dirs in directories)
+                foreach (string dir in directories)
                 {
-                    FileActions.WriteInAFile("Result directories: " + dirs, "blue", true, true, false);
+                    FileActions.WriteInAFile("Result directories: " + dir, "blue", true, true, false);
                 }
 
                 // An empty folder returns false, but callers are expected to keep running so the
@@ -124,8 +124,7 @@ namespace FolderAuto
                     // stops and the method returns false, so some old folders may remain.
                     for (int i = 1; i < directories.Count; i++)
                     {
-                        string directoryLocation = directories[i];
-                        Directory.Delete(directoryLocation, true);
+                        Directory.Delete(directories[i], true);
                     }
                 }
             }
@@ -195,9 +194,7 @@ namespace FolderAuto
             {
                 FileActions.WriteInAFile("Dir full name: " + dir, "blue", true, true, false);
 
-                DirectoryInfo di = new DirectoryInfo(dir.FullName);
-
-                DirectoryInfo[] directories = di.GetDirectories();
+                DirectoryInfo[] directories = dir.GetDirectories();
                 // Only the second level below the root is searched. If several matches exist, the
                 // last one found wins. If none match, an empty string is returned.
                 foreach (DirectoryInfo directory in directories.Where(x => x.Name == directoryName))

@@ -31,7 +31,7 @@ namespace SqlAuto
                 cn.Open();
                 // Fill leaves the connection as it found it, and disposing cn closes it anyway, so
                 // the explicit Close is not required for cleanup.
-                int num = da.Fill(dt);
+                da.Fill(dt);
                 cn.Close();
             }
 
@@ -43,8 +43,8 @@ namespace SqlAuto
                 else
                 {
                     FileAuto.FileActions.WriteInAFile("Query returns rows", "blue");          
-                    var results = dt.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToArray();
-                    String header = string.Join(",", results);
+                    var columnNames = dt.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToArray();
+                    String header = string.Join(",", columnNames);
                     FileAuto.FileActions.WriteInAFile(string.Format("header{0}", header), "blue");
                     FileAuto.FileActions.WriteInAFile("Writing each row", "blue");
                     int rowCounter = 0;
@@ -54,13 +54,10 @@ namespace SqlAuto
                     foreach (DataRow dr in dt.Rows)
                     {
                         FileAuto.FileActions.WriteInAFile("Get each rows columns as a string (casting null into the nil (empty) string", "blue");
-                        String[] cols = new String[dt.Columns.Count];
-
                         for (int colCounter = 0; colCounter < dt.Columns.Count; colCounter++)
                         {
                             // DBNull.ToString() yields the empty string, so SQL NULL and an empty
                             // text value look the same in the result.
-                            cols[colCounter] = dr[colCounter].ToString();
                             sqlResultGlobal[rowCounter, colCounter] = dr[colCounter].ToString();
                             // Logs every cell value in full, so result data lands in the progress
                             // log; j is the row and i the column.
@@ -123,7 +120,7 @@ namespace SqlAuto
                     cmd.CommandText = sqlQuery;
                     cmd.CommandType = CommandType.Text;
                     cn.Open();
-                    int num = da.Fill(dt);
+                    da.Fill(dt);
                     cn.Close();
                 }
 
@@ -135,8 +132,8 @@ namespace SqlAuto
                 else
                 {
                     FileAuto.FileActions.WriteInAFile("Query returns rows", "blue");
-                    var results = dt.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToArray();
-                    String header = string.Join(",", results);
+                    var columnNames = dt.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToArray();
+                    String header = string.Join(",", columnNames);
                     FileAuto.FileActions.WriteInAFile(string.Format("header{0}", header), "blue");
                     FileAuto.FileActions.WriteInAFile("Writing each row", "blue");
                     int rowCounter = 0;
@@ -144,11 +141,8 @@ namespace SqlAuto
                     foreach (DataRow dr in dt.Rows)
                     {
                         FileAuto.FileActions.WriteInAFile("Get each rows columns as a string (casting null into the nil (empty) string", "blue");
-                        String[] cols = new String[dt.Columns.Count];
-
                         for (int colCounter = 0; colCounter < dt.Columns.Count; colCounter++)
                         {
-                            cols[colCounter] = dr[colCounter].ToString();
                             // Same null-to-empty conversion and row-major layout as in
                             // RunASqlQuery.
                             sqlResultGlobal[rowCounter, colCounter] = dr[colCounter].ToString();
