@@ -16,23 +16,23 @@ namespace AutoItAuto
         {
             try
             {
-                var controlExists = Au3.ControlGetHandle(title, text, adClass);
+                var controlHandle = Au3.ControlGetHandle(title, text, adClass);
                 int iter = 0;
-                FileActions.WriteInAFile("   Waiting for the control: " + textLog + " iter: " + iter + " handle: " + controlExists, "blue");
+                FileActions.WriteInAFile("   Waiting for the control: " + textLog + " iter: " + iter + " handle: " + controlHandle, "blue");
                 // A missing control comes back as a null handle, either zero-padded hex or plain
                 // "0"; any other string counts as found.
-                while (controlExists == "0x00000000" || controlExists == "0")
+                while (controlHandle == "0x00000000" || controlHandle == "0")
                 {
-                    FileActions.WriteInAFile("   Waiting for the control: " + textLog + " iter: " + iter + " handle: " + controlExists, "blue");
+                    FileActions.WriteInAFile("   Waiting for the control: " + textLog + " iter: " + iter + " handle: " + controlHandle, "blue");
                     // Checked before retrying, so time = 3 allows up to 3 retries after the first
                     // check, about 3 seconds of sleep. A negative time never matches and never
                     // gives up.
                     if (iter == time)
                     {
-                        FileActions.WriteInAFile("   The control is not found. handle: " + controlExists, "blue");
+                        FileActions.WriteInAFile("   The control is not found. handle: " + controlHandle, "blue");
                         return false;
                     }
-                    controlExists = Au3.ControlGetHandle(title, text, adClass);
+                    controlHandle = Au3.ControlGetHandle(title, text, adClass);
                     // The sleep follows the lookup, so a control found on a retry still costs one
                     // extra second before returning.
                     Au3.Sleep(1000);

@@ -16,8 +16,8 @@ namespace CmdAuto
             try
             {
                 string filename = Path.GetFileName(param[0].ToString());
-                string directoryN = Path.GetDirectoryName(param[0].ToString());
-                string directoryDrive = directoryN.Substring(0,1);
+                string directoryName = Path.GetDirectoryName(param[0].ToString());
+                string directoryDrive = directoryName.Substring(0,1);
                 Process p = new Process();
 
 
@@ -27,11 +27,11 @@ namespace CmdAuto
                 p.StartInfo.RedirectStandardOutput = true;
                 p.StartInfo.RedirectStandardInput = true;
                 p.Start();
-                if (!directoryN.StartsWith("C"))
+                if (!directoryName.StartsWith("C"))
                 {
                     p.StandardInput.WriteLine(directoryDrive + ":");
                 }
-                p.StandardInput.WriteLine("cd " + directoryN);
+                p.StandardInput.WriteLine("cd " + directoryName);
                 p.StandardInput.WriteLine(filename);
                 p.StandardInput.Close();
 

@@ -19,17 +19,17 @@ namespace HtmlAuto
         {
             using (FileStream fileStream = new FileStream(path, FileMode.Create))
             {
-                using (StreamWriter htmlColor = new StreamWriter(fileStream, System.Text.Encoding.UTF8))
+                using (StreamWriter htmlWriter = new StreamWriter(fileStream, System.Text.Encoding.UTF8))
                 {
-                    htmlColor.WriteLine("<!DOCTYPE html>");
-                    htmlColor.WriteLine("<html>");
-                    htmlColor.WriteLine("  <head>");
-                    htmlColor.WriteLine("    <title> AUTOMATION FRAMEWORK - TEST RESULTS </title>");
-                    htmlColor.WriteLine("  </head>");
-                    htmlColor.WriteLine("  <body>");
-                    htmlColor.WriteLine("    <h1 style=\"background-color:DodgerBlue;color:white;\"> AUTOMATION FRAMEWORK - TEST RESULTS</h1>");
-                    htmlColor.WriteLine("  </body>");
-                    htmlColor.WriteLine("</html>");
+                    htmlWriter.WriteLine("<!DOCTYPE html>");
+                    htmlWriter.WriteLine("<html>");
+                    htmlWriter.WriteLine("  <head>");
+                    htmlWriter.WriteLine("    <title> AUTOMATION FRAMEWORK - TEST RESULTS </title>");
+                    htmlWriter.WriteLine("  </head>");
+                    htmlWriter.WriteLine("  <body>");
+                    htmlWriter.WriteLine("    <h1 style=\"background-color:DodgerBlue;color:white;\"> AUTOMATION FRAMEWORK - TEST RESULTS</h1>");
+                    htmlWriter.WriteLine("  </body>");
+                    htmlWriter.WriteLine("</html>");
                 }
             }
         }
@@ -55,10 +55,10 @@ namespace HtmlAuto
             // this index, so they land just before the closing body tag. For a page from
             // CreateHtml that index is 7, and after one append it is 8. With no "</body>" it is the
             // line count, so the entry goes at the end.
-            int last_line_body = GetEndBodyLine(path);
+            int endBodyLine = GetEndBodyLine(path);
             List<string> htmlList = new List<string>();
             // -1 means the file could not be read: it is then left as it is.
-            if (last_line_body != -1)
+            if (endBodyLine != -1)
             {
                 System.Collections.Generic.IEnumerable<string> fileAll = System.IO.File.ReadLines(path);
                 foreach (string item in fileAll)
@@ -72,30 +72,30 @@ namespace HtmlAuto
                 switch (type)
                 {
                     case 0:
-                        htmlList.Insert(last_line_body, "    <p><b> " + text + " </b></p>");
+                        htmlList.Insert(endBodyLine, "    <p><b> " + text + " </b></p>");
                         break;
                     case 1:
-                        htmlList.Insert(last_line_body, "    <p style=\"background-color:red;color:white;\"><b> " + text + " </b></p>");
+                        htmlList.Insert(endBodyLine, "    <p style=\"background-color:red;color:white;\"><b> " + text + " </b></p>");
                         break;
                     case 2:
-                        htmlList.Insert(last_line_body, "    <p style=\"color:Green;\"><b> " + text + " </b></p>");
+                        htmlList.Insert(endBodyLine, "    <p style=\"color:Green;\"><b> " + text + " </b></p>");
                         break;
                     case 3:
                         // Both lines are inserted at the same index, so the image inserted next
                         // goes above this caption.
-                        htmlList.Insert(last_line_body, "    <p> Error image: " + text + " </p>");
+                        htmlList.Insert(endBodyLine, "    <p> Error image: " + text + " </p>");
                         // Text is quoted and escaped as the alt value; the other cases write it as
                         // it is.
-                        htmlList.Insert(last_line_body, "    <img src=\"" + pathImage + "\" alt=\"" + System.Net.WebUtility.HtmlEncode(text) + "\" width=\"" + 600 + "\" height=\"" + 400 + "\">");
+                        htmlList.Insert(endBodyLine, "    <img src=\"" + pathImage + "\" alt=\"" + System.Net.WebUtility.HtmlEncode(text) + "\" width=\"" + 600 + "\" height=\"" + 400 + "\">");
                         break;
                     case 4:
-                        htmlList.Insert(last_line_body, "    <p><br>   </br></p>");
+                        htmlList.Insert(endBodyLine, "    <p><br>   </br></p>");
                         break;
                     case 5:
-                        htmlList.Insert(last_line_body, "    <h2 style=\"background-color:Orange;color:white;\"> " + text + " </h2>");
+                        htmlList.Insert(endBodyLine, "    <h2 style=\"background-color:Orange;color:white;\"> " + text + " </h2>");
                         break;
                     default:
-                        htmlList.Insert(last_line_body, "    <p> " + text + " </p>");
+                        htmlList.Insert(endBodyLine, "    <p> " + text + " </p>");
                         break;
                 }
 
@@ -152,11 +152,11 @@ namespace HtmlAuto
             // FileMode.Create truncates an existing file, so htmlList must hold the whole page.
             using (FileStream fileStream = new FileStream(path, FileMode.Create))
             {
-                using (StreamWriter htmlColor = new StreamWriter(fileStream, System.Text.Encoding.UTF8))
+                using (StreamWriter htmlWriter = new StreamWriter(fileStream, System.Text.Encoding.UTF8))
                 {
                     foreach (string row in htmlList)
                     {
-                        htmlColor.WriteLine(row);
+                        htmlWriter.WriteLine(row);
                     }
                 }
             }
